@@ -130,7 +130,7 @@ void Start () {
 	fireWorks[1].Stop();
 }
 
-IEnumerator showCut (int opt) {
+public IEnumerator showCut (int opt) {
 	// A crash takes precedence, so no cutscene starts once the run is over.
 	if (gameState == "gameOver") yield break;
 

@@ -135,12 +135,12 @@ public class setupScript : MonoBehaviour
         showStar = true;
     }
 
-    void addNewStar()
+    public void addNewStar()
     {
         Invoke("newStar", 12);
     }
 
-    void newStar()
+    public void newStar()
     {
         showNewStar = true;
     }
@@ -328,7 +328,7 @@ public class setupScript : MonoBehaviour
         addStar(starPos, starTrans);
     }
 
-    void starOff()
+    public void starOff()
     {
         Invoke("starOff2", 4);
     }
@@ -362,7 +362,7 @@ public class setupScript : MonoBehaviour
         }
     }
 
-    void updateTrackPos(Transform tr)
+    public void updateTrackPos(Transform tr)
     {
         // The first trigger is ignored, so the initial piece is not used to trim the track.
         if (firstAdd)
