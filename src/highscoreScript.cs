@@ -18,7 +18,7 @@ public class highscoreScript : MonoBehaviour {
 	void  Start (){
 		hs = "smash1";
 		topScore = ""; 
-		loggedIn();
+		logIn();
 		
 		// The first leaderboard fetch is delayed by five seconds, giving the sign-in started just
 		// above time to finish before scores are requested.
@@ -33,7 +33,7 @@ public class highscoreScript : MonoBehaviour {
 	
 
 	void  showHS (){
-		loggedIn();
+		logIn();
 		topScores();
 		Social.ShowLeaderboardUI();
 		
@@ -42,13 +42,13 @@ public class highscoreScript : MonoBehaviour {
 	
 	
 	void  showAch (){
-		loggedIn();
+		logIn();
 		
 		Social.ShowAchievementsUI();
 		
 	}
 	
-	void  sendHS ( float sc  ){
+	void  postScore ( float sc  ){
 		Debug.Log("Reporting score " + sc + " on leaderboard");
 		Action<bool> onPress = delegate(bool success) {
 				Debug.Log ((!success) ? "Failed to report score" : "Reported score successfully");
@@ -57,7 +57,7 @@ public class highscoreScript : MonoBehaviour {
 		Social.ReportScore((long)sc , hs, onPress);
 	}
 	
-	void  sendAchievement ( string ach  ){
+	void  unlockAch ( string ach  ){
 		
 		
 		
@@ -76,7 +76,7 @@ public class highscoreScript : MonoBehaviour {
 		
 	}
 	
-	void  loggedIn (){
+	void  logIn (){
 		Social.localUser.Authenticate((bool success) =>{
 			if (success) {
 					Debug.Log ("Authentication successful");

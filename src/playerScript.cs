@@ -742,31 +742,31 @@ public void ambuHit () {
 	// Star mode never counts toward achievements.
 	if (setupSc.starMode) return;
 	ambuCounter++;
-	if (ambuCounter == 1) gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_AMBULANCE_1");
-	if (ambuCounter == 5) gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_AMBULANCE_5");
-	if (ambuCounter == 10) gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_AMBULANCE_10");
+	if (ambuCounter == 1) soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_AMBULANCE_1");
+	if (ambuCounter == 5) soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_AMBULANCE_5");
+	if (ambuCounter == 10) soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_AMBULANCE_10");
 }
 
 public void checkBarrierAch () {
 	if (setupSc.starMode) return;
 	// Barrier achievements use ==, so each fires only once, when that exact count is reached.
-	if (barrierCount == 1) gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_BARRIER_1");
-	if (barrierCount == 5) gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_BARRIER_5");
-	if (barrierCount == 10) gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_BARRIER_10");
-	if (barrierCount == 25) gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_BARRIER_25");
+	if (barrierCount == 1) soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_BARRIER_1");
+	if (barrierCount == 5) soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_BARRIER_5");
+	if (barrierCount == 10) soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_BARRIER_10");
+	if (barrierCount == 25) soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_BARRIER_25");
 }
 
 public void checkRunAch () {
 	if (setupSc.starMode) return;
 	// Runner achievements use >=, so they are re-sent on every toss past each threshold.
-	if (hitCount >= 10) gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_10");
-	if (hitCount >= 25) gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_25");
+	if (hitCount >= 10) soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_10");
+	if (hitCount >= 25) soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_25");
 	if (hitCount >= 50)  {
-		gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_50");
+		soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_50");
 		PlayerPrefs.SetInt("runAch", 3);
 	}
-	if (hitCount >= 100)  gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_100");
-	if (hitCount >= 150)  gameCamera.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_150");
+	if (hitCount >= 100)  soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_100");
+	if (hitCount >= 150)  soc.SendMessage("unlockAch", "ACHIEVEMENT_ID_RUNNERS_150");
 }
 
 }
