@@ -33,7 +33,7 @@ public class cameraScript : MonoBehaviour
 	public void Update () 
 	{
 		// During cutscenes the camera is left to other control.
-		if(playerSc.gameState == "cutscene")
+		if(playerSc.gameState == "cutScene")
 			return;
 		
 		camPos();
