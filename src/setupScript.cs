@@ -27,7 +27,7 @@ public class setupScript : MonoBehaviour
     public int trackCtr;
 
     [HideInInspector]
-    public bool isStar = true;
+    public bool isStar = false;
 
     [HideInInspector]
     public int starId;
