@@ -43,6 +43,7 @@ namespace UnityEngine
             foreach (var go in objects.Where(g => !g.destroyed && !KeptOnLoad(g)).ToList()) Kill(go);
             objects.RemoveAll(g => g.destroyed);
             loadedLevel = level;
+            RenderSettings.Reset();
             loading = true;
             try { sceneBuilder?.Invoke(level); }
             finally { loading = false; }
@@ -341,12 +342,19 @@ namespace UnityEngine
         public static int GetQualityLevel() => level;
     }
 
+    /// <summary>Each scene comes with its own settings: a load puts back the defaults.</summary>
     public static class RenderSettings
     {
         public static bool fog;
         public static float fogDensity, fogStartDistance, fogEndDistance;
         public static FogMode fogMode;
         public static Color fogColor;
-        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1);
+        public static Color ambientLight;
+
+        internal static void Reset()
+        {
+            fog = false; fogDensity = 0.01f; fogStartDistance = 0; fogEndDistance = 300;
+            fogMode = FogMode.ExponentialSquared; fogColor = Color.gray; ambientLight = new Color(0.2f, 0.2f, 0.2f, 1);
+        }
     }
 }
