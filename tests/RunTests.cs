@@ -19,7 +19,7 @@ public class RunTests
     static manScript RunnerAhead(Game game, int pupId = -1)
     {
         var runner = game.Setup.runners.Cast<GameObject>().First(r => r != null).GetComponent<manScript>();
-        runner.transform.position = game.Bull.position + game.Bull.forward * 0.8f;
+        runner.transform.position = runner.man.transform.position = game.Bull.position + game.Bull.forward * 0.8f;
         runner.transform.rotation = game.Bull.rotation;
         Game.Set(runner, "lane", Game.Get(game.Player, "lane"));
         Game.Set(runner, "speed", 0.5f);
