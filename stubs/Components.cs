@@ -74,10 +74,9 @@ namespace UnityEngine
         public float volume = 1, pitch = 1;
         public bool loop;
         public bool isPlaying { get; private set; }
-        public AudioClip lastOneShot { get; private set; }
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public sealed class ParticleSystem : Component
@@ -106,7 +105,6 @@ namespace UnityEngine
         public void AddClip(AnimationClip clip, string newName) =>
             states[newName] = new AnimationState { name = newName, length = clip.length };
 
-        public bool isPlaying => states.Values.Any(s => s.enabled);
         public bool IsPlaying(string name) => this[name]?.enabled == true;
         public bool Play() => Play(clip.name);
         public bool Play(string name)

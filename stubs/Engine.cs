@@ -284,7 +284,6 @@ namespace UnityEngine
     public static class Application
     {
         public static void LoadLevel(string name) => Engine.RequestLoad(name);
-        public static string loadedLevelName => Engine.loadedLevel;
 
         /// <summary>From the machine's LANG: es... is Spanish, anything else English.</summary>
         public static SystemLanguage systemLanguage =>
@@ -324,7 +323,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -339,7 +337,6 @@ namespace UnityEngine
     {
         static int level;
         public static void SetQualityLevel(int index) => level = index;
-        public static int GetQualityLevel() => level;
     }
 
     /// <summary>Each scene comes with its own settings: a load puts back the defaults.</summary>

@@ -28,9 +28,6 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name;
 
-        public static Object Instantiate(Object original) =>
-            Instantiate(original, Root(original).transform.position, Root(original).transform.rotation);
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject copy = Engine.Clone(Root(original), position, rotation);
@@ -67,7 +64,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         internal bool InScene => !isPrefab && !destroyed;
@@ -134,10 +130,8 @@ namespace UnityEngine
         internal override bool IsDead => destroyed || gameObject is null || gameObject.destroyed;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
         public Component[] GetComponentsInChildren(Type type) => gameObject.GetComponentsInChildren(type);
 

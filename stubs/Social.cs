@@ -13,14 +13,11 @@ namespace UnityEngine.SocialPlatforms
         string userName { get; }
         string id { get; }
         bool underage { get; }
-        bool authenticated { get; }
     }
 
     public interface IScore
     {
-        string leaderboardID { get; }
         string userID { get; }
-        long value { get; }
         string formattedValue { get; }
         DateTime date { get; }
     }
@@ -28,8 +25,6 @@ namespace UnityEngine.SocialPlatforms
     public interface IAchievement
     {
         string id { get; }
-        double percentCompleted { get; }
-        bool completed { get; }
     }
 }
 
@@ -48,7 +43,6 @@ namespace UnityEngine
 
         sealed class Score : IScore
         {
-            public string leaderboardID { get; set; }
             public string userID { get; set; }
             public long value { get; set; }
             public string formattedValue => value.ToString();
@@ -59,7 +53,6 @@ namespace UnityEngine
         {
             public string id { get; set; }
             public double percentCompleted { get; set; }
-            public bool completed => percentCompleted >= 100;
         }
 
         static LocalUser user = new LocalUser();
@@ -76,7 +69,7 @@ namespace UnityEngine
             if (!user.authenticated) { callback(false); return; }
             if (!boards.TryGetValue(board, out var list)) boards[board] = list = new List<Score>();
             var mine = list.FirstOrDefault(s => s.userID == user.id);
-            if (mine == null) list.Add(new Score { leaderboardID = board, userID = user.id, value = score, date = DateTime.Now });
+            if (mine == null) list.Add(new Score { userID = user.id, value = score, date = DateTime.Now });
             else if (score > mine.value) { mine.value = score; mine.date = DateTime.Now; }
             callback(true);
         }

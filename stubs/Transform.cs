@@ -73,10 +73,8 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 p = position;

@@ -25,7 +25,7 @@ public sealed class Game : IDisposable
     }
 
     public string Output => output.ToString();
-    public string Scene => Application.loadedLevelName;
+    public string Scene => Engine.loadedLevel;
 
     public Game Launch()
     {
