@@ -30,7 +30,7 @@ sealed class CollapsingWriter : TextWriter
 
     public override void Flush()
     {
-        if (repeats > 0) inner.WriteLine($"  (the line above {repeats} more times)");
+        if (repeats > 0) { inner.WriteLine($"  (the line above {repeats} more times)"); last = null; }
         repeats = 0;
         inner.Flush();
     }

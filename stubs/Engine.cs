@@ -233,7 +233,7 @@ namespace UnityEngine
                 if (!invokes.Contains(inv)) continue;
                 if (inv.owner.IsDead) { invokes.Remove(inv); continue; }
                 if (inv.repeat > 0) inv.due += inv.repeat; else invokes.Remove(inv);
-                Call(inv.owner, inv.method);
+                if (!Call(inv.owner, inv.method)) Debug.LogError($"Trying to Invoke method: {inv.owner.GetType().Name}.{inv.method} couldn't be called.");
             }
 
             foreach (var co in coroutines.ToList())
