@@ -111,7 +111,8 @@ namespace UnityEngine
             return copy;
         }
 
-        // References into the copied hierarchy point at the copies, as Unity does for a prefab's own parts.
+        // References into the copied hierarchy point at the copies, as Unity does for a prefab's own parts, and each
+        // array is the copy's own.
         static void Remap(MonoBehaviour mb, Dictionary<Object, Object> map)
         {
             for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
@@ -119,7 +120,7 @@ namespace UnityEngine
                 {
                     object v = f.GetValue(mb);
                     if (v is Object o && map.TryGetValue(o, out var m)) f.SetValue(mb, m);
-                    else if (v is System.Array a && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                    else if (v is System.Array a)
                     {
                         var copy = (System.Array)a.Clone();
                         for (int i = 0; i < copy.Length; i++)
