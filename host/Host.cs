@@ -70,7 +70,7 @@ public sealed class Host
                 Engine.Broadcast("OnApplicationPause", w.ElementAtOrDefault(1) == "lost");
                 ShowTexts();
                 break;
-            case "screen": Screen_(); break;
+            case "screen": PrintScreen(); break;
             case "quit": return false;
             default: Console.WriteLine("commands: wait S, key NAME [S], click X Y, swipe DIR, touch S, focus lost|back, screen, quit"); break;
         }
@@ -114,7 +114,7 @@ public sealed class Host
 
     static string Flat(string s) => s.Replace(Environment.NewLine, " ").Replace("\n", " ");
 
-    void Screen_()
+    void PrintScreen()
     {
         foreach (var g in Enabled<GUITexture>())
             Console.WriteLine($"  {g.name}: {g.texture?.name ?? "-"} at {g.GetScreenRect()}" + (g.color.a != 0.5f ? $" alpha {g.color.a:F2}" : ""));
