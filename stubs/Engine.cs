@@ -182,35 +182,21 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
+        // Runs a coroutine to its next yield: null waits a frame, WaitForSeconds that long in scaled time.
         static void Step(Coroutine co)
         {
-            while (co.stack.Count > 0)
-            {
-                var top = co.stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { LogException(e); co.stack.Clear(); break; }
-                if (!moved) { co.stack.Pop(); continue; }
-                co.resumeFrame = Time.frameCount + 1;
-                co.resumeTime = 0;
-                co.waitFor = null;
-                switch (top.Current)
-                {
-                    case WaitForSeconds w: co.resumeTime = Time.time + w.seconds; return;
-                    case IEnumerator inner: co.stack.Push(inner); continue;
-                    case Coroutine other: co.waitFor = other; return;
-                    default: return;
-                }
-            }
-            co.done = true;
-            coroutines.Remove(co);
+            bool moved;
+            try { moved = co.routine.MoveNext(); }
+            catch (Exception e) { LogException(e); moved = false; }
+            if (!moved) { coroutines.Remove(co); return; }
+            co.resumeFrame = Time.frameCount + 1;
+            co.resumeTime = co.routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
         }
 
         static List<MonoBehaviour> Behaviours() => objects.Where(g => g.InScene && g.activeInHierarchy)
@@ -241,7 +227,6 @@ namespace UnityEngine
             {
                 if (co.owner.IsDead || !co.owner.gameObject.activeInHierarchy) { coroutines.Remove(co); continue; }
                 if (!coroutines.Contains(co) || Time.frameCount < co.resumeFrame || Time.time < co.resumeTime) continue;
-                if (co.waitFor != null && !co.waitFor.done) continue;
                 Step(co);
             }
 
@@ -250,11 +235,7 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            foreach (var o in destroyQueue.ToList())
-            {
-                if (o is GameObject go) Kill(go);
-                else if (o is Component c && !(c is Transform) && !(c.gameObject is null)) { c.gameObject.components.Remove(c); c.destroyed = true; }
-            }
+            foreach (var go in destroyQueue.OfType<GameObject>().ToList()) Kill(go);
             destroyQueue.Clear();
             objects.RemoveAll(g => g.destroyed);
             if (pendingLevel != null) { var level = pendingLevel; pendingLevel = null; Load(level); }
@@ -276,7 +257,7 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; frameCount++; }
         internal static void Reset() { timeScale = 1; deltaTime = 0; time = 0; frameCount = 0; }

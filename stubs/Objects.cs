@@ -178,11 +178,9 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal int resumeFrame;
         internal float resumeTime;
-        internal Coroutine waitFor;
-        internal bool done;
     }
 
     public sealed class WaitForSeconds
