@@ -161,7 +161,8 @@ namespace UnityEngine
             {
                 if (System.Math.Abs(da[i]) < 1e-9f)
                 {
-                    if (System.Math.Abs(oa[i]) > ha[i]) return false;
+                    // A ray along a face within a millimetre counts as on it, so rounding leaves no gap where two boxes meet.
+                    if (System.Math.Abs(oa[i]) > ha[i] + 1e-3f) return false;
                     continue;
                 }
                 float t1 = (-ha[i] - oa[i]) / da[i], t2 = (ha[i] - oa[i]) / da[i];

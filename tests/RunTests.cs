@@ -166,6 +166,25 @@ public class RunTests
     }
 
     [Fact]
+    public void WhereTwoStraightsMeetTheFloorIsFoundAndTheRunGoesOn()
+    {
+        using var game = new Game();
+        game.Play();
+        var rd = (GameObject)Object.Instantiate(game.Setup.road[0], new Vector3(3.8888f, 0, 0), Quaternion.identity);
+        rd.transform.Rotate(Vector3.up * 90);
+        Game.Set(game.Setup, "rd", rd);
+        Game.Set(game.Setup, "isStraight", true);
+        var addRoad = typeof(setupScript).GetMethod("addRoad", BindingFlags.Instance | BindingFlags.NonPublic);
+        addRoad.Invoke(game.Setup, null);
+        var first = ((GameObject)Game.Get(game.Setup, "rd")).transform;
+        addRoad.Invoke(game.Setup, null);
+        game.Bull.position = first.position + first.forward * 3;
+        game.Bull.rotation = first.rotation;
+        game.Run("wait 0.05");
+        Assert.Equal("playGame", game.Player.gameState);
+    }
+
+    [Fact]
     public void ARunnerCloseAheadIsTossedForEnergyTheHitCountAndItsAchievements()
     {
         using var game = new Game();
