@@ -55,9 +55,7 @@ public class cameraScript : MonoBehaviour
 	{
 		isShaking = true;
 		camOrig = transform.position;
-		// Offset includes the camera height, so the shake also lifts the camera by roughly that
-		// amount times fade.
-		Offset = transform.position.y + 0.02f;
+		Offset = 0.02f;
 		Invoke("endShake", 1.5f);
 	}
 	public void endShake()

@@ -61,7 +61,6 @@ public class highscoreScript : MonoBehaviour {
 		
 		
 		
-		// checkAch always returns false, so every call reports the achievement again.
 		if(checkAch(ach)){
 			print ("Achievement " + ach + " already completed");
 			
@@ -91,18 +90,19 @@ public class highscoreScript : MonoBehaviour {
 		);}
 	
 	bool  checkAch ( String ach  ){
+		bool found = false;
 		Action<IAchievement[]> cb = delegate(IAchievement[] cache) {
 			
 			foreach (IAchievement entry in cache) {
 				if (entry.id == ach) {
+					found = true;
 					break;
 				}
 			}
 		};
 		Social.LoadAchievements(cb);
-		// The achievement lookup runs in the callback, so this return never depends on what it
-		// finds.
-		return false;
+		// found is only set if the service answers before this returns.
+		return found;
 	}
 	
 	void  topScores ()

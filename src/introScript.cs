@@ -61,7 +61,7 @@ public class introScript : MonoBehaviour {
 		// away from its own z.
 		Vector3 p = shadow.transform.position;
 		p.z+=0.5f;
-		float offs = p.z;
+		float offs = 0.5f;
 		int ctr = 4;
 		// Spanish uses star prefabs 0 to 3, every other language uses 4 to 7, so stars needs at
 		// least eight entries.

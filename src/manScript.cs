@@ -99,10 +99,12 @@ public class manScript : MonoBehaviour
 		{
 			if (star > playerSc.maxStars)
 			{
+				enabled = false;
 				return;
 			}
 			if (playerSc.gameState == "gameOver")
 			{
+				enabled = false;
 				return;
 			}
 			starCam = GameObject.Find("starCam");
@@ -250,7 +252,7 @@ public class manScript : MonoBehaviour
 				}
 				else if (!Physics.Raycast(transform.position, transform.right, 0.4f, runnerMask))
 				{
-					lane = 2;
+					lane = 1;
 				}
 			}
 			else if (!Physics.Raycast(transform.position, transform.right, 0.4f, runnerMask))
@@ -591,6 +593,7 @@ public class manScript : MonoBehaviour
 	{
 		print("star killed");
 		starCam.transform.parent = null;
+		UnityEngine.Object.Destroy(shad);
 		UnityEngine.Object.Destroy(man);
 		UnityEngine.Object.Destroy(gameObject);
 		setupSc.newStar();

@@ -24,11 +24,12 @@ public class musicScript : MonoBehaviour
     }
     
     /// <summary>
-    /// opt indexes music[]. Only the clip and volume are set, with no Play call here.
+    /// opt indexes music[]. Setting the clip stops the one playing, so the new one is started.
     /// </summary>
     public virtual void playTrack (int opt)
     {
         audio.clip = music[opt];
         audio.volume = 1;
+        audio.Play ();
     }
 }

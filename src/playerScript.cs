@@ -578,8 +578,8 @@ void Update () {
 public void doToss () {
 	float lp = 1.75f;
 	tossing = true;
-	int lpp = 1;
-	if (longPress) lpp = (int) lp;
+	float lpp = 1;
+	if (longPress) lpp = lp;
 
 	int tt = 1;
 	Invoke ("noToss", tt);

@@ -316,6 +316,7 @@ public class setupScript : MonoBehaviour
         msc = (manScript)mn.GetComponent(typeof(manScript));
         msc.id = -1;
         msc.star = 0;
+        mn.transform.Translate(0,0,zpos);
         runners.Add(mn);
         isStar = true;
     }
@@ -382,7 +383,7 @@ public class setupScript : MonoBehaviour
                     {
                         deleteTrack();
                     }
-                    playerPos = j;
+                    playerPos = j - Math.Max(j-1, 0);
                 }
             }
 

@@ -35,8 +35,22 @@ public class RunTests
         var first = GameObject.Find("road(Clone)");
         Assert.NotNull(first);
         int pieces = game.Setup.trackCtr;
-        Assert.True(game.Drive(30, () => first == null && game.Setup.trackCtr > pieces));
+        var layout = (UnityScript.Lang.Array)Game.Get(game.Setup, "layout");
+        var seen = game.Setup.runners.Cast<GameObject>().ToList();
+        var starts = new System.Collections.Generic.List<float>();
+        Assert.True(game.Drive(30, () =>
+        {
+            // A refill's first runner starts 2 units before the piece after the one the bull enters,
+            // which is third in the trimmed street.
+            var fresh = game.Setup.runners.Cast<GameObject>().Except(seen).ToList();
+            var ahead = ((GameObject)layout[2]).transform;
+            if (fresh.Count > 0) starts.Add(Vector3.Distance(fresh[0].transform.position, ahead.position - ahead.forward * 2));
+            seen.AddRange(fresh);
+            return first == null && game.Setup.trackCtr > pieces;
+        }));
         Assert.True(game.Until(() => game.Setup.runners.length == game.Setup.maxRunners, 1));
+        Assert.NotEmpty(starts);
+        Assert.All(starts, d => Assert.True(d < 0.01f, d.ToString()));
         Assert.Equal("playGame", game.Player.gameState);
     }
 

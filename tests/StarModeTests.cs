@@ -12,10 +12,15 @@ public class StarModeTests
         return game.Rival;
     }
 
-    // The bull reaches the rival: it is put just ahead in the bull's lane and slowed.
+    // The bull reaches the rival: the other runners leave the street, and the rival is put just ahead
+    // in the bull's lane and heading, and slowed.
     static void Catch(Game game, manScript rival)
     {
+        foreach (GameObject runner in game.Setup.runners)
+            if (runner != null && runner != rival.gameObject) runner.GetComponent<manScript>().removeMan();
+        game.Host.Frames(1);
         rival.transform.position = rival.man.transform.position = game.Bull.position + game.Bull.forward * 0.8f;
+        rival.transform.rotation = game.Bull.rotation;
         Game.Set(rival, "lane", Game.Get(game.Player, "lane"));
         Game.Set(rival, "speed", 0.5f);
     }
