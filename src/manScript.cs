@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class manScript : MonoBehaviour
@@ -114,12 +112,9 @@ public class manScript : MonoBehaviour
 			sexId = 0;
 			starCam.transform.position = new Vector3(0f, 0f, 0f);
 			starCam.transform.rotation = Quaternion.identity;
-			int y = 180;
 			Quaternion rotation = starCam.transform.rotation;
-			float num;
-			rotation.y = num = y;
-			Quaternion quaternion;
-			starCam.transform.rotation = quaternion = rotation;
+			rotation.y = 180;
+			starCam.transform.rotation = rotation;
 			// Passing false keeps the camera's zeroed local position and rotation, so the
 			// Translate below puts it 0.32 up and 0.9 behind in the star's own space.
 			starCam.transform.SetParent(man.transform, false);
@@ -134,7 +129,7 @@ public class manScript : MonoBehaviour
 			// GameObject.Find and skip making a second one.
 			playerSc.starMan = (GameObject)UnityEngine.Object.Instantiate(starPrefab[star], new Vector3(0f, 0f, 0f), Quaternion.identity);
 			playerSc.starMan.name = starPrefab[star].name;
-			StartCoroutine_Auto(playerSc.showCut(0));
+			StartCoroutine(playerSc.showCut(0));
 			Invoke("sspaw", 2f);
 			guiSc.showSearchBack(false);
 		}
@@ -167,24 +162,23 @@ public class manScript : MonoBehaviour
 			pup = (GameObject)UnityEngine.Object.Instantiate(pups[pupId], new Vector3(0f, 0f, 0f), Quaternion.identity);
 			pup.transform.parent = man.transform;
 		}
-		manHookScript manHookScript2 = null;
-		manHookScript2 = (manHookScript)man.GetComponent(typeof(manHookScript));
-		manHookScript2.manP = gameObject;
+		manHookScript hook = (manHookScript)man.GetComponent(typeof(manHookScript));
+		hook.manP = gameObject;
 		// This gives lane 1, 2 or 3. getLane ignores any other value.
 		lane = UnityEngine.Random.Range(1, 4);
 		getLane(lane);
 		Invoke("looking", UnityEngine.Random.Range(1, 10));
 		animSpeeds();
 		Invoke("steps", UnityEngine.Random.Range(0f, 0.5f));
-		man.animation.CrossFade(RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "run"));
+		man.animation.CrossFade(sex + "_run");
 	}
 
 	public virtual void animSpeeds()
 	{
-		man.animation[RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "hit1")].speed = 1.5f;
-		man.animation[RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "lookLeft")].speed = 2f;
-		man.animation[RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "lookRight")].speed = 2f;
-		man.animation[RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "jump")].speed = 2f;
+		man.animation[sex + "_hit1"].speed = 1.5f;
+		man.animation[sex + "_lookLeft"].speed = 2f;
+		man.animation[sex + "_lookRight"].speed = 2f;
+		man.animation[sex + "_jump"].speed = 2f;
 	}
 
 	public virtual void steps()
@@ -201,19 +195,18 @@ public class manScript : MonoBehaviour
 	{
 		// Looking left and looking right each have a one-in-three chance. Otherwise the runner
 		// goes back to running and waits longer before looking again.
-		int num = UnityEngine.Random.Range(1, 4);
-		switch (num)
+		switch (UnityEngine.Random.Range(1, 4))
 		{
 		case 1:
-			man.animation.CrossFade(RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "lookLeft"));
+			man.animation.CrossFade(sex + "_lookLeft");
 			Invoke("looking", UnityEngine.Random.Range(1, 3));
 			break;
 		case 2:
-			man.animation.CrossFade(RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "lookRight"));
+			man.animation.CrossFade(sex + "_lookRight");
 			Invoke("looking", UnityEngine.Random.Range(1, 3));
 			break;
 		default:
-			man.animation.CrossFade(RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "run"));
+			man.animation.CrossFade(sex + "_run");
 			Invoke("looking", UnityEngine.Random.Range(3, 6));
 			break;
 		}
@@ -243,8 +236,7 @@ public class manScript : MonoBehaviour
 		}
 		else
 		{
-			int num = UnityEngine.Random.Range(1, 3);
-			if (num == 2)
+			if (UnityEngine.Random.Range(1, 3) == 2)
 			{
 				if (!Physics.Raycast(transform.position, -transform.right, 0.4f, runnerMask))
 				{
@@ -269,7 +261,7 @@ public class manScript : MonoBehaviour
 	public virtual void Update()
 	{
 		RaycastHit hitInfo = default(RaycastHit);
-		int num3 = 0;
+		int starTrack = 0;
 		if (id == -1)
 		{
 			if (isHit)
@@ -277,31 +269,28 @@ public class manScript : MonoBehaviour
 				return;
 			}
 			// The pointer bobs between heights 0.5 and 0.7 at a fixed rate.
-			float y = 0.6f + Mathf.Sin(Time.time * 10f) * 0.1f;
 			Vector3 position = starPtr.transform.position;
-			float num8;
-			position.y = num8 = y;
-			Vector3 vector;
-			starPtr.transform.position = vector = position;
+			position.y = 0.6f + Mathf.Sin(Time.time * 10f) * 0.1f;
+			starPtr.transform.position = position;
 			// The distance from the game camera is clamped to 2.5–15, so the target field of view
 			// is 3.75–22.5. It moves toward that target by 0.1 per frame.
-			float num = Vector3.Distance(playerSc.gameCamera.transform.position, transform.position);
-			if (num > 15f)
+			float camDistance = Vector3.Distance(playerSc.gameCamera.transform.position, transform.position);
+			if (camDistance > 15f)
 			{
-				num = 15f;
+				camDistance = 15f;
 			}
-			if (num < 2.5f)
+			if (camDistance < 2.5f)
 			{
-				num = 2.5f;
+				camDistance = 2.5f;
 			}
-			float num2 = num * 1.5f;
+			float targetView = camDistance * 1.5f;
 			if (!behind)
 			{
-				if (!(starCam.camera.fieldOfView >= num2))
+				if (starCam.camera.fieldOfView < targetView)
 				{
 					starCam.camera.fieldOfView = starCam.camera.fieldOfView + 0.1f;
 				}
-				if (!(starCam.camera.fieldOfView <= num2))
+				if (starCam.camera.fieldOfView > targetView)
 				{
 					starCam.camera.fieldOfView = starCam.camera.fieldOfView - 0.1f;
 				}
@@ -312,9 +301,8 @@ public class manScript : MonoBehaviour
 				// limit.
 				starCam.camera.fieldOfView = starCam.camera.fieldOfView + 0.1f;
 			}
-			num3 = 0;
 			// The field of view never drops below 6, even when the target is lower.
-			if (!(starCam.camera.fieldOfView >= 6f))
+			if (starCam.camera.fieldOfView < 6f)
 			{
 				starCam.camera.fieldOfView = 6f;
 			}
@@ -326,10 +314,10 @@ public class manScript : MonoBehaviour
 				if (Physics.Raycast(transform.position + new Vector3(0f, 0.25f, 0f), -transform.up, out hitInfo, 0.5f, proxyMask))
 				{
 					string name = hitInfo.collider.name;
-					if (Extensions.get_length(name) < 4)
+					if (name.Length < 4)
 					{
-						num3 = UnityScript.Lang.UnityBuiltins.parseInt(name);
-						if (!RuntimeServices.EqualityOperator(num3, null) && playerSc.trackCounter > num3)
+						starTrack = int.Parse(name);
+						if (playerSc.trackCounter > starTrack)
 						{
 							behind = true;
 						}
@@ -345,16 +333,16 @@ public class manScript : MonoBehaviour
 				}
 			}
 		}
-		float num4 = speed;
-		// num3 is only set for the star, so this halving never applies to ordinary runners.
-		if (num3 > playerSc.trackCounter + 1)
+		float frameSpeed = speed;
+		// starTrack is only set for the star, so this halving never applies to ordinary runners.
+		if (starTrack > playerSc.trackCounter + 1)
 		{
-			num4 *= 0.5f;
+			frameSpeed *= 0.5f;
 			print("slow down");
 		}
 		if (isHit)
 		{
-			if (!man.animation.IsPlaying(RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "hit1")))
+			if (!man.animation.IsPlaying(sex + "_hit1"))
 			{
 				isHit = false;
 			}
@@ -389,14 +377,9 @@ public class manScript : MonoBehaviour
 		}
 		else
 		{
-			Vector3 point = hitInfo.point;
-			shad.transform.position = man.transform.position;
-			float y2 = point.y;
-			Vector3 position2 = shad.transform.position;
-			float num9;
-			position2.y = num9 = y2;
-			Vector3 vector2;
-			shad.transform.position = vector2 = position2;
+			Vector3 position = man.transform.position;
+			position.y = hitInfo.point.y;
+			shad.transform.position = position;
 			// The shadow is raised 0.02 above the ground hit point.
 			shad.transform.Translate(0f, 0.02f, 0f);
 		}
@@ -404,7 +387,7 @@ public class manScript : MonoBehaviour
 		// speed.
 		if (id > -1 && Physics.Raycast(man.transform.position, transform.forward, 1f, runnerMask))
 		{
-			num4 *= 0.25f;
+			frameSpeed *= 0.25f;
 		}
 		if (Physics.Raycast(man.transform.position, transform.forward, 0.5f, runnerMask) && !switching && !jumping)
 		{
@@ -412,7 +395,7 @@ public class manScript : MonoBehaviour
 		}
 		if (!jumping && Physics.Raycast(man.transform.position, transform.forward, 0.5f, barrierMask))
 		{
-			man.animation.CrossFade(RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "jump"));
+			man.animation.CrossFade(sex + "_jump");
 			Invoke("runAnim", 0.3f);
 			jumping = true;
 		}
@@ -421,11 +404,11 @@ public class manScript : MonoBehaviour
 		getLane(lane);
 		if (jumping && id > -1)
 		{
-			num4 *= 0.75f;
+			frameSpeed *= 0.75f;
 		}
 		if (playerSc.slowMo)
 		{
-			num4 *= playerSc.slowMoSpeed / 2f;
+			frameSpeed *= playerSc.slowMoSpeed / 2f;
 			man.animation[man.animation.clip.name].speed = playerSc.slowMoSpeed / 2f;
 		}
 		else if (man.animation[man.animation.clip.name].speed == playerSc.slowMoSpeed / 2f)
@@ -434,30 +417,29 @@ public class manScript : MonoBehaviour
 		}
 		if (!isHit)
 		{
-			transform.Translate(Vector3.forward * (Time.deltaTime * num4));
+			transform.Translate(Vector3.forward * (Time.deltaTime * frameSpeed));
 		}
 		man.transform.rotation = Quaternion.Slerp(man.transform.rotation, transform.rotation, Time.deltaTime * 5f);
 		man.transform.position = Vector3.Lerp(man.transform.position, transform.position, Time.deltaTime * 3f);
 		if (!isHit)
 		{
-			float num5 = num4 * 0.8f;
+			float runSpeed = frameSpeed * 0.8f;
 			// The run animation never plays slower than normal speed.
-			if (!(num5 >= 1f))
+			if (runSpeed < 1f)
 			{
-				num5 = 1f;
+				runSpeed = 1f;
 			}
-			man.animation[RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "run")].speed = num5;
+			man.animation[sex + "_run"].speed = runSpeed;
 		}
 		if (pupId != -1)
 		{
-			int num6 = pupId;
-			if (num6 == 0)
+			if (pupId == 0)
 			{
 				// The numbers 11 and 14 are child Transform indices on the runner model. The
 				// vectors are fixed offsets and rotations for each power-up.
 				pupPos(11, new Vector3(0.01135397f, 0.03178464f, -0.0130551f), new Vector3(0f, 0f, -60f));
 			}
-			else if (num6 == 1)
+			else if (pupId == 1)
 			{
 				pupPos(14, new Vector3(0.001f, 0.043f, 0.012f), new Vector3(356.6998f, 108.2921f, 267.4771f));
 			}
@@ -466,30 +448,25 @@ public class manScript : MonoBehaviour
 
 	public virtual void pupPos(int bid, Vector3 pos, Vector3 rot)
 	{
-		Component[] array = null;
-		array = man.GetComponentsInChildren(typeof(Transform));
-		int num = 0;
-		Component[] array2 = array;
+		Component[] bones = man.GetComponentsInChildren(typeof(Transform));
 		// The loop only reaches bid, so bid must be smaller than the number of child Transforms,
 		// or the power-up is never placed.
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < bones.Length; i++)
 		{
-			if (num == bid)
+			if (i == bid)
 			{
-				pup.transform.position = array[bid].transform.position;
-				pup.transform.rotation = array[bid].transform.rotation;
+				pup.transform.position = bones[bid].transform.position;
+				pup.transform.rotation = bones[bid].transform.rotation;
 				pup.transform.Rotate(rot);
 				pup.transform.Translate(pos);
 			}
-			num++;
 		}
 	}
 
 	public virtual Transform getRootBone()
 	{
-		Component[] array = null;
-		array = man.GetComponentsInChildren(typeof(Transform));
-		return array[0].transform;
+		Component[] bones = man.GetComponentsInChildren(typeof(Transform));
+		return bones[0].transform;
 	}
 
 	public virtual void getLane(int opt)
@@ -517,8 +494,8 @@ public class manScript : MonoBehaviour
 
 	public virtual void hitMan()
 	{
-		man.animation.Play(RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "hit1"));
-		man.animation[RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "hit1")].speed = 1.5f;
+		man.animation.Play(sex + "_hit1");
+		man.animation[sex + "_hit1"].speed = 1.5f;
 		CancelInvoke("looking");
 		if (id == -1)
 		{
@@ -532,12 +509,12 @@ public class manScript : MonoBehaviour
 		}
 		isHit = true;
 		// Men use sounds 0–5. Women use 0–2 or 6–8, so sounds needs at least nine clips.
-		int num = UnityEngine.Random.Range(0, 6);
-		if (sex == "woman" && num > 2)
+		int scream = UnityEngine.Random.Range(0, 6);
+		if (sex == "woman" && scream > 2)
 		{
-			num += 3;
+			scream += 3;
 		}
-		audio.PlayOneShot(sounds[num]);
+		audio.PlayOneShot(sounds[scream]);
 		if (id == -1)
 		{
 			Invoke("starHit", 0.5f);
@@ -571,7 +548,7 @@ public class manScript : MonoBehaviour
 	public virtual void starHit()
 	{
 		playerSc.starMan = (GameObject)UnityEngine.Object.Instantiate(starPrefab[star], new Vector3(0f, 0f, 0f), Quaternion.identity);
-		StartCoroutine_Auto(playerSc.showCut(1));
+		StartCoroutine(playerSc.showCut(1));
 		removeStar();
 	}
 
@@ -601,13 +578,13 @@ public class manScript : MonoBehaviour
 
 	public virtual void showMissed()
 	{
-		GameObject gameObject = GameObject.Find(starPrefab[star].name);
-		if (gameObject == null)
+		GameObject shownStar = GameObject.Find(starPrefab[star].name);
+		if (shownStar == null)
 		{
 			playerSc.starMan = (GameObject)UnityEngine.Object.Instantiate(starPrefab[star], new Vector3(0f, 0f, 0f), Quaternion.identity);
 			playerSc.starMan.name = starPrefab[star].name;
 		}
-		StartCoroutine_Auto(playerSc.showCut(3));
+		StartCoroutine(playerSc.showCut(3));
 	}
 
 	public virtual void removeMan()
@@ -617,8 +594,8 @@ public class manScript : MonoBehaviour
 			// The star is only marked missing when no cut scene is playing.
 			if (playerSc.cutSceneId == -1)
 			{
-				GameObject gameObject = GameObject.Find(starPrefab[star].name);
-				if (gameObject == null)
+				GameObject shownStar = GameObject.Find(starPrefab[star].name);
+				if (shownStar == null)
 				{
 					playerSc.starMan = (GameObject)UnityEngine.Object.Instantiate(starPrefab[star], new Vector3(0f, 0f, 0f), Quaternion.identity);
 					playerSc.starMan.name = starPrefab[star].name;
@@ -636,7 +613,7 @@ public class manScript : MonoBehaviour
 
 	public virtual void runAnim()
 	{
-		man.animation.CrossFade(RuntimeServices.op_Addition(RuntimeServices.op_Addition(sex, "_"), "run"));
+		man.animation.CrossFade(sex + "_run");
 		jumping = false;
 	}
 

@@ -170,7 +170,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 
         public static void print(object message) => Debug.Log(message);
     }
