@@ -75,8 +75,7 @@ public class setupScript : MonoBehaviour
 
     public void Awake()
     {
-        var instGuid = PlayerPrefs.GetInt("starMode", 0);
-        if (instGuid == 1)
+        if (PlayerPrefs.GetInt("starMode", 0) == 1)
         {
             starMode = true;
         }
@@ -167,35 +166,35 @@ public class setupScript : MonoBehaviour
         
         // Barrier count grows with distance: 1 past 50, 2 past 100, 3 past 200, 4 past 400; none
         // while the opening track is built.
-        var num = 0;
+        var barriers = 0;
 
         if (playerSc.dist > 50)
         {
-            num = 1;
+            barriers = 1;
         }
 
         if (playerSc.dist > 100)
         {
-            num = 2;
+            barriers = 2;
         }
 
         if (playerSc.dist > 200)
         {
-            num = 3;
+            barriers = 3;
         }       
 
         if (playerSc.dist > 400)
         {
-            num = 4;
+            barriers = 4;
         }
 
-        if ((!starting) && (num > 0))
+        if ((!starting) && (barriers > 0))
         {
             GameObject bar = null;
             int random = 0;
             float moveX = 0;
 
-            for(var j=0;j<num;j++)
+            for(var j=0;j<barriers;j++)
             {
                 bar = (GameObject)Instantiate(barrier, rd.transform.position, rd.transform.rotation);
                 bar.transform.localScale = new Vector3(1.1f,1.3f,1f);
@@ -302,8 +301,7 @@ public class setupScript : MonoBehaviour
     void addMan(float zpos, Transform trans, int i)
     {
         var mn = (GameObject)Instantiate(manP, trans.position, trans.rotation);
-        manScript msc = null;
-        msc = (manScript)mn.GetComponent(typeof(manScript));
+        manScript msc = (manScript)mn.GetComponent(typeof(manScript));
         msc.id = i;
         mn.transform.Translate(0,0,zpos);
         runners.Add(mn);
@@ -312,8 +310,7 @@ public class setupScript : MonoBehaviour
     void addStar(float zpos, Transform trans)
     {
         var mn = (GameObject)Instantiate(manP, trans.position, trans.rotation);
-        manScript msc = null;
-        msc = (manScript)mn.GetComponent(typeof(manScript));
+        manScript msc = (manScript)mn.GetComponent(typeof(manScript));
         msc.id = -1;
         msc.star = 0;
         mn.transform.Translate(0,0,zpos);
@@ -357,9 +354,8 @@ public class setupScript : MonoBehaviour
         for (Int32 i2 = 0; i2 < maxRunners / 2; i2++)
         {
             zpos += 0.8f;
-            var sScript = layout[0];
-            GameObject rd = (GameObject)sScript;
-            addMan(zpos, rd.transform, i2);
+            GameObject first = (GameObject)layout[0];
+            addMan(zpos, first.transform, i2);
         }
     }
 
@@ -372,10 +368,10 @@ public class setupScript : MonoBehaviour
         }
         else
         {
-            var lScript = tr.gameObject;
+            var entered = tr.gameObject;
             for (Int32 j = 0; j < layout.length; j++)
             {
-                if (layout[j] == lScript)
+                if (layout[j] == entered)
                 {
                     // All pieces up to two before the one the player entered are destroyed,
                     // keeping one behind the player; playerPos then indexes the trimmed list.
@@ -389,7 +385,6 @@ public class setupScript : MonoBehaviour
 
             if (layout.length < maxSecs)
             {
-                int delay = layout.length;
                 // The track is refilled back to maxSecs pieces after trimming.
                 for (Int32 j2 = layout.length; j2 < maxSecs; j2++)
                 {
@@ -397,29 +392,28 @@ public class setupScript : MonoBehaviour
                 }
             }
 
-            var utility = new UnityScript.Lang.Array();
-            for (Int32 utily = 0; utily < runners.length; utily++)
+            var alive = new UnityScript.Lang.Array();
+            for (Int32 r = 0; r < runners.length; r++)
             {
                 // Destroyed runners compare equal to null in Unity, so this drops them before
                 // counting.
-                if (!(runners[utily].Equals(null))) {utility.Add(runners[utily]);}  
+                if (!(runners[r].Equals(null))) {alive.Add(runners[r]);}  
             }
 
-            runners = utility;
+            runners = alive;
 
-            float num2 = 0f;
+            float zpos = 0f;
             if (runners.length < maxRunners)
             {
-                Int32 num = maxRunners - runners.length;
+                Int32 missing = maxRunners - runners.length;
                 // Replacement runners start 2 units before the piece ahead of the player, 0.5
                 // apart; the last offset becomes the star spawn offset.
-                num2 = -2.5f;
-                for (Int32 i3 = 0; i3 < num; i3++)
+                zpos = -2.5f;
+                for (Int32 i3 = 0; i3 < missing; i3++)
                 {
-                    num2 += 0.5f;
-                    var hScript = layout[this.playerPos+1];
-                    GameObject gameObject = (GameObject)hScript;
-                    addMan(num2, gameObject.transform, i3);
+                    zpos += 0.5f;
+                    GameObject ahead = (GameObject)layout[playerPos+1];
+                    addMan(zpos, ahead.transform, i3);
                 }
             }
 
@@ -432,7 +426,7 @@ public class setupScript : MonoBehaviour
                     spawnStar();
                     showNewStar = false;
                 }
-                starPos = num2;
+                starPos = zpos;
             }
         }
     }
@@ -444,8 +438,7 @@ public class setupScript : MonoBehaviour
         if (layout.length>1) ct = layout.length - 2;
         else ct = layout.length -1;
 
-        var s = layout[ct];
-        var rd =(GameObject) s;
+        var piece = (GameObject)layout[ct];
         
         // Range(1,3) gives 1 or 2, so only a straight or left turn is rolled; right turns come
         // from the counters below.
@@ -479,7 +472,7 @@ public class setupScript : MonoBehaviour
             }
         }
 
-        starTrans = rd.transform;
+        starTrans = piece.transform;
 
         // Range(2,3) always returns 2, so a long straight run ends in a left turn.
         if (straight >= maxLength)
@@ -511,8 +504,7 @@ public class setupScript : MonoBehaviour
 
     void deleteTrack()
     {
-        var j = layout[0];
-        var go =(GameObject) j;
+        var go = (GameObject)layout[0];
         layout.RemoveAt(0);
         Destroy(go);
     }
