@@ -95,10 +95,10 @@ public class guiScript : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		GameObject gameObject = GameObject.Find("player");
-		this.playerSc = (playerScript)gameObject.GetComponent(typeof(playerScript));
-		GameObject gameObject2 = GameObject.Find("setup");
-		this.setupSc = (setupScript)gameObject2.GetComponent(typeof(setupScript));
+		GameObject playerGo = GameObject.Find("player");
+		this.playerSc = (playerScript)playerGo.GetComponent(typeof(playerScript));
+		GameObject setupGo = GameObject.Find("setup");
+		this.setupSc = (setupScript)setupGo.GetComponent(typeof(setupScript));
 	}
 
 	public virtual void Start()
@@ -109,12 +109,12 @@ public class guiScript : MonoBehaviour
 		this.soc = GameObject.Find("SOC");
 		// Every size and offset is laid out for a 1024-pixel-wide screen and scaled by this ratio.
 		// A 2048-wide screen doubles them all.
-		this.scaler = (float)Screen.width / 1024.0f;
+		this.scaler = Screen.width / 1024.0f;
 		this.ambientL = RenderSettings.ambientLight;
 		this.message.guiText.enabled = false;
 		// max is the bar width: the screen width less 256 scaled pixels, split 128 on each side.
 		// On a 1024-wide screen, scaler is 1 and max is 768.
-		this.max = (int)((float)Screen.width - (float)256 * this.scaler);
+		this.max = (int)(Screen.width - 256 * this.scaler);
 		Rect pixelInset;
 		if (this.setupSc.starMode)
 		{
@@ -140,12 +140,12 @@ public class guiScript : MonoBehaviour
 		pixelInset.width = this.max - 8 * this.scaler;
 		pixelInset.height = 20.0f * this.scaler;
 		this.life.guiTexture.pixelInset = pixelInset;
-		GameObject gameObject = GameObject.Find("smash");
-		this.smashAnimScript = (smashAnim)gameObject.GetComponent(typeof(smashAnim));
-		pixelInset = gameObject.guiTexture.pixelInset;
+		GameObject smash = GameObject.Find("smash");
+		this.smashAnimScript = (smashAnim)smash.GetComponent(typeof(smashAnim));
+		pixelInset = smash.guiTexture.pixelInset;
 		pixelInset.width = 512 * this.scaler;
 		pixelInset.height = 256 * this.scaler;
-		gameObject.guiTexture.pixelInset = pixelInset;
+		smash.guiTexture.pixelInset = pixelInset;
 		this.distance.guiText.text = "0.00 km";
 		if (this.setupSc.starMode)
 		{
@@ -172,7 +172,7 @@ public class guiScript : MonoBehaviour
 		else
 		{
 			pixelInset = this.scoreBack.guiTexture.pixelInset;
-			pixelInset.x = (float)(Screen.width / 2) - 128 * this.scaler;
+			pixelInset.x = Screen.width / 2 - 128 * this.scaler;
 			pixelInset.width = 256 * this.scaler;
 			pixelInset.height = 64 * this.scaler;
 			pixelInset.y = barInset.y - 64 * this.scaler;
@@ -182,19 +182,19 @@ public class guiScript : MonoBehaviour
 		pixelInset.x = 178 * this.scaler;
 		if (this.setupSc.starMode)
 		{
-			pixelInset.x = (float)(Screen.width / 2) - 32 * this.scaler;
+			pixelInset.x = Screen.width / 2 - 32 * this.scaler;
 		}
 		pixelInset.width = 128 * this.scaler;
 		pixelInset.height = 64 * this.scaler;
 		pixelInset.y = -64 * this.scaler;
 		this.pauseb.guiTexture.pixelInset = pixelInset;
 		pixelInset = this.quitb.guiTexture.pixelInset;
-		pixelInset.x = (float)Screen.width - 290 * this.scaler;
+		pixelInset.x = Screen.width - 290 * this.scaler;
 		pixelInset.width = 128 * this.scaler;
 		pixelInset.height = 64 * this.scaler;
 		pixelInset.y = -64 * this.scaler;
 		this.quitb.guiTexture.pixelInset = pixelInset;
-		this.distance.guiText.fontSize = (int)((float)36 * this.scaler);
+		this.distance.guiText.fontSize = (int)(36 * this.scaler);
 		Vector2 pixelOffset = this.distance.guiText.pixelOffset;
 		pixelOffset.x = Screen.width / 2;
 		if (this.setupSc.starMode)
@@ -281,28 +281,19 @@ public class guiScript : MonoBehaviour
 		// resetSmashIcon puts it back.
 		if (!this.setupSc.starMode && this.playerSc.gameState == "smashMode" && this.playerSc.cameraSc.camView == 0)
 		{
-			float height = this.bullIcons[1].guiTexture.pixelInset.height + Mathf.Sin(Time.time * 6) * 2;
 			Rect pixelInset = this.bullIcons[1].guiTexture.pixelInset;
-			pixelInset.height = height;
+			pixelInset.height += Mathf.Sin(Time.time * 6) * 2;
+			pixelInset.width += Mathf.Sin(Time.time * 6) * 2;
+			pixelInset.y -= Mathf.Sin(Time.time * 6);
 			this.bullIcons[1].guiTexture.pixelInset = pixelInset;
-			float width = this.bullIcons[1].guiTexture.pixelInset.width + Mathf.Sin(Time.time * 6) * 2;
-			Rect pixelInset2 = this.bullIcons[1].guiTexture.pixelInset;
-			pixelInset2.width = width;
-			this.bullIcons[1].guiTexture.pixelInset = pixelInset2;
-			float y = this.bullIcons[1].guiTexture.pixelInset.y - Mathf.Sin(Time.time * 6) * 1;
-			Rect pixelInset3 = this.bullIcons[1].guiTexture.pixelInset;
-			pixelInset3.y = y;
-			this.bullIcons[1].guiTexture.pixelInset = pixelInset3;
 		}
-		int i;
-		for (i = 0; i < this.rects.Length; i++)
+		for (int i = 0; i < this.rects.Length; i++)
 		{
 			// rects holds the pause and quit button rectangles taken in Start. A click is ignored
 			// once the game is over.
 			if (this.rects[i].Contains(Input.mousePosition) && Input.GetMouseButtonDown(0) && this.playerSc.gameState != "gameOver")
 			{
-				int num = i;
-				if (num == 0)
+				if (i == 0)
 				{
 					// Pause toggles. Resuming undoes what pauseGame set except the fader dim,
 					// which this method never undoes.
@@ -320,7 +311,7 @@ public class guiScript : MonoBehaviour
 				}
 				// Only index 1, the quit button, goes past here. It unmutes the audio first,
 				// because pausing sets the global listener volume to 0.
-				if (num != 1)
+				if (i != 1)
 				{
 					continue;
 				}
@@ -371,9 +362,7 @@ public class guiScript : MonoBehaviour
 		// is written later, in goMenu.
 		if (!this.setupSc.starMode && mess == "GAME OVER")
 		{
-			float num = (float)this.playerSc.dist * 0.01f;
-			float num2 = PlayerPrefs.GetFloat("best");
-			if (!(num <= num2))
+			if (this.playerSc.dist * 0.01f > PlayerPrefs.GetFloat("best"))
 			{
 				mess = "Your best distance!";
 				if (this.lang == "Spanish")
@@ -396,22 +385,12 @@ public class guiScript : MonoBehaviour
 
 	public virtual void showInfo()
 	{
-		float num = (float)(Screen.width / 2) - (float)192 * this.scaler;
 		Rect pixelInset = this.info.guiTexture.pixelInset;
-		pixelInset.x = num;
+		pixelInset.x = Screen.width / 2 - 192 * this.scaler;
+		pixelInset.width = 384 * this.scaler;
+		pixelInset.height = 192 * this.scaler;
+		pixelInset.y = -(Screen.height / 2) - 96 * this.scaler;
 		this.info.guiTexture.pixelInset = pixelInset;
-		float num2 = (float)384 * this.scaler;
-		Rect pixelInset2 = this.info.guiTexture.pixelInset;
-		pixelInset2.width = num2;
-		this.info.guiTexture.pixelInset = pixelInset2;
-		float num3 = (float)192 * this.scaler;
-		Rect pixelInset3 = this.info.guiTexture.pixelInset;
-		pixelInset3.height = num3;
-		this.info.guiTexture.pixelInset = pixelInset3;
-		float num4 = (float)(Screen.height / 2 * -1) - (float)96 * this.scaler;
-		Rect pixelInset4 = this.info.guiTexture.pixelInset;
-		pixelInset4.y = num4;
-		this.info.guiTexture.pixelInset = pixelInset4;
 		this.info.guiTexture.enabled = true;
 		this.Invoke("showInfo2", 2.5f);
 	}
@@ -424,22 +403,12 @@ public class guiScript : MonoBehaviour
 
 	public virtual void showInfo3()
 	{
-		float num = (float)(Screen.width / 2) - (float)96 * this.scaler;
 		Rect pixelInset = this.info.guiTexture.pixelInset;
-		pixelInset.x = num;
+		pixelInset.x = Screen.width / 2 - 96 * this.scaler;
+		pixelInset.width = 192 * this.scaler;
+		pixelInset.height = 192 * this.scaler;
+		pixelInset.y = -(Screen.height / 2) - 96 * this.scaler;
 		this.info.guiTexture.pixelInset = pixelInset;
-		float num2 = (float)192 * this.scaler;
-		Rect pixelInset2 = this.info.guiTexture.pixelInset;
-		pixelInset2.width = num2;
-		this.info.guiTexture.pixelInset = pixelInset2;
-		float num3 = (float)192 * this.scaler;
-		Rect pixelInset3 = this.info.guiTexture.pixelInset;
-		pixelInset3.height = num3;
-		this.info.guiTexture.pixelInset = pixelInset3;
-		float num4 = (float)(Screen.height / 2 * -1) - (float)96 * this.scaler;
-		Rect pixelInset4 = this.info.guiTexture.pixelInset;
-		pixelInset4.y = num4;
-		this.info.guiTexture.pixelInset = pixelInset4;
 		this.info.guiTexture.texture = this.info2;
 		this.info.guiTexture.enabled = true;
 		this.Invoke("showInfoEnd", 2.5f);
@@ -491,12 +460,11 @@ public class guiScript : MonoBehaviour
 
 	public virtual void updateUI()
 	{
-		bool flag = true;
 		if (this.playerSc.gameState == "playGame" && !this.life.guiTexture.enabled)
 		{
 			this.showUI(true);
 		}
-		if (this.playerSc.gameState == "cutScene" && this.life.guiTexture.enabled == flag)
+		if (this.playerSc.gameState == "cutScene" && this.life.guiTexture.enabled)
 		{
 			this.CancelInvoke("flashBar");
 			this.showUI(false);
@@ -508,11 +476,11 @@ public class guiScript : MonoBehaviour
 		{
 			this.CancelInvoke("flashBar");
 			this.showUI(false);
-			PlayerPrefs.SetFloat("distance", (float)this.playerSc.dist * 0.01f);
-			int @int = PlayerPrefs.GetInt("runAch");
+			PlayerPrefs.SetFloat("distance", this.playerSc.dist * 0.01f);
+			int runAch = PlayerPrefs.GetInt("runAch");
 			// runAch rising above the value read at Start means this run earned an achievement. It
 			// is shown in place of the ad.
-			if (@int > this.oldAch)
+			if (runAch > this.oldAch)
 			{
 				this.Invoke("showAch", 2.5f);
 			}
@@ -520,7 +488,7 @@ public class guiScript : MonoBehaviour
 			{
 				this.Invoke("showAdmob", 2.5f);
 			}
-			this.gameCam.SendMessage("postScore", Mathf.RoundToInt((float)this.playerSc.dist));
+			this.gameCam.SendMessage("postScore", Mathf.RoundToInt(this.playerSc.dist));
 			this.CancelInvoke("updateUI");
 			// Star mode gives a finished star run 5 s before leaving, and every other run 2.5 s.
 			if (this.setupSc.starMode && this.setupSc.isStar)
@@ -531,22 +499,21 @@ public class guiScript : MonoBehaviour
 			this.Invoke("goMenu", 2.5f);
 			return;
 		}
-		int num = 25;
+		int drain = 25;
 		if (!this.setupSc.starMode)
 		{
-			float num2 = (float)this.playerSc.dist * 0.01f;
-			float num3 = num2;
-			this.distance.guiText.text = num3.ToString("F2") + " km";
+			float km = this.playerSc.dist * 0.01f;
+			this.distance.guiText.text = km.ToString("F2") + " km";
 			// These checks unlock the next character past 3 km and 5 km. bullType moves forward so
 			// the first unlock does not repeat.
-			if (num2 > 3f && this.bullType == 0)
+			if (km > 3f && this.bullType == 0)
 			{
 				PlayerPrefs.SetInt("newBull", 1);
 				PlayerPrefs.SetInt("bull", 1);
 				PlayerPrefs.SetInt("currentBull", 1);
 				this.bullType = 1;
 			}
-			if (num2 > 5f && this.bullType == 1)
+			if (km > 5f && this.bullType == 1)
 			{
 				PlayerPrefs.SetInt("newBull", 2);
 				PlayerPrefs.SetInt("bull", 2);
@@ -554,8 +521,8 @@ public class guiScript : MonoBehaviour
 			}
 			// updateUI runs every 0.5 s on InvokeRepeating, so Time.deltaTime here is one frame's
 			// time, not the interval. At 60 fps the drop is 25 * 0.0167 = 0.42, and the int cast
-			// truncates it, so perc usually stays the same.
-			this.perc = (int)(this.perc - num * Time.deltaTime);
+			// truncates the result, so perc drops by one point a tick.
+			this.perc = (int)(this.perc - drain * Time.deltaTime);
 			this.drawBar();
 			// The bar shows steadily only while perc is strictly between 25 and 80. Outside that
 			// band it starts blinking after 5 s. alarm makes each band change start or stop the
@@ -579,9 +546,8 @@ public class guiScript : MonoBehaviour
 			if (this.perc <= 0)
 			{
 				this.player.SendMessage("hitWall", 1);
-				int num4 = 2;
 				Rect pixelInset = this.life.guiTexture.pixelInset;
-				pixelInset.width = (float)num4;
+				pixelInset.width = 2;
 				this.life.guiTexture.pixelInset = pixelInset;
 				this.CancelInvoke("lose");
 				return;
@@ -593,10 +559,8 @@ public class guiScript : MonoBehaviour
 	{
 		// The division is done in ints, so the width snaps to whole pixels. With max = 768 and
 		// perc = 75, (760 * 75) / 100 = 570.
-		float num = (this.max - 8) * this.perc / 100;
-		float width = num;
 		Rect pixelInset = this.life.guiTexture.pixelInset;
-		pixelInset.width = width;
+		pixelInset.width = (this.max - 8) * this.perc / 100;
 		this.life.guiTexture.pixelInset = pixelInset;
 	}
 
@@ -609,8 +573,7 @@ public class guiScript : MonoBehaviour
 		}
 		// Each refill adds 6 points. Hitting 100 clamps perc, switches the player into smashMode
 		// and starts the frenzy.
-		int num = 6;
-		this.perc += num;
+		this.perc += 6;
 		if (this.perc >= 100)
 		{
 			this.perc = 100;
@@ -701,26 +664,19 @@ public class guiScript : MonoBehaviour
 		// no object named vacaSong exists.
 		if (this.setupSc.starMode)
 		{
-			GameObject gameObject = GameObject.Find("vacaSong");
-			gameObject.audio.Stop();
+			GameObject song = GameObject.Find("vacaSong");
+			song.audio.Stop();
 		}
 		this.drawBar();
 	}
 
 	public virtual void resetSmashIcon()
 	{
-		float num = (float)128 * this.scaler;
 		Rect pixelInset = this.bullIcons[1].guiTexture.pixelInset;
-		pixelInset.height = num;
+		pixelInset.height = 128 * this.scaler;
+		pixelInset.width = 128 * this.scaler;
+		pixelInset.y = this.bar.guiTexture.pixelInset.y - 40 * this.scaler;
 		this.bullIcons[1].guiTexture.pixelInset = pixelInset;
-		float num2 = (float)128 * this.scaler;
-		Rect pixelInset2 = this.bullIcons[1].guiTexture.pixelInset;
-		pixelInset2.width = num2;
-		this.bullIcons[1].guiTexture.pixelInset = pixelInset2;
-		float num3 = this.bar.guiTexture.pixelInset.y - (float)40 * this.scaler;
-		Rect pixelInset3 = this.bullIcons[1].guiTexture.pixelInset;
-		pixelInset3.y = num3;
-		this.bullIcons[1].guiTexture.pixelInset = pixelInset3;
 	}
 
 	public virtual void goMenu()
@@ -733,18 +689,17 @@ public class guiScript : MonoBehaviour
 		// The distance is stored in hundredths of a km, so dist 1234 is saved as 12.34. The best
 		// is overwritten only by a strictly greater run.
 		PlayerPrefs.SetInt("lastTrackPos", this.playerSc.trackPos);
-		float num = (float)this.playerSc.dist * 0.01f;
-		float num2 = PlayerPrefs.GetFloat("best");
-		if (!(num <= num2))
+		float km = this.playerSc.dist * 0.01f;
+		if (km > PlayerPrefs.GetFloat("best"))
 		{
-			PlayerPrefs.SetFloat("best", num);
+			PlayerPrefs.SetFloat("best", km);
 			PlayerPrefs.SetInt("bestTrackPos", this.playerSc.trackPos);
 		}
 		// adCtr counts every finished normal run for ad pacing. Star mode returns before this
 		// point and is not counted.
-		int num3 = PlayerPrefs.GetInt("adCtr");
-		num3++;
-		PlayerPrefs.SetInt("adCtr", num3);
+		int adCtr = PlayerPrefs.GetInt("adCtr");
+		adCtr++;
+		PlayerPrefs.SetInt("adCtr", adCtr);
 		Application.LoadLevel("menu");
 	}
 }
