@@ -100,8 +100,7 @@ void Start () {
 	else maxStars = 7;
 
 	// The previous run's distance is kept as "last" before this run overwrites "distance".
-	float dd = PlayerPrefs.GetFloat ("distance");
-	PlayerPrefs.SetFloat ("last", dd);
+	PlayerPrefs.SetFloat ("last", PlayerPrefs.GetFloat ("distance"));
 
 	bullType = PlayerPrefs.GetInt ("currentBull", 0);
 	// Star mode always uses the first bull texture and stats.
@@ -166,23 +165,20 @@ public IEnumerator showCut (int opt) {
 			slowMoSpeed = 0.25f;
 			cutSceneCamera.transform.position = bull.transform.position;
 			starMan.transform.position = bull.transform.position;
-			float y = 0.8f;
 			Vector3 pos = starMan.transform.position;
-			pos.y = y;
+			pos.y = 0.8f;
 			starMan.transform.position = pos;
 			starMan.animation.Play("tossed");
 			starMan.animation ["tossed"].speed = 1;
 			starMan.transform.rotation = gameCamera.transform.rotation;
 			starMan.audio.Play();
 			cutSceneCamera.transform.rotation = gameCamera.transform.rotation;
-			float y2 = 1.75f ;
 			Vector3 pos2 = cutSceneCamera.transform.position;
-			pos2.y = y2;
+			pos2.y = 1.75f;
 			cutSceneCamera.transform.position = pos2;
-			int y3 = 90;
-			Vector3 pos3 = cutSceneCamera.transform.eulerAngles;
-			pos3.x = y3;
-			cutSceneCamera.transform.eulerAngles = pos3;
+			Vector3 angles = cutSceneCamera.transform.eulerAngles;
+			angles.x = 90;
+			cutSceneCamera.transform.eulerAngles = angles;
 			guiScript.showSmashAnim();
 	break;
 	case 3:
@@ -363,9 +359,9 @@ void Update () {
 	// Each new track piece is counted once, keyed by its parent's name. When fewer than 4 pieces
 	// are left ahead, setupScript is asked to extend the track.
 	if (Physics.Raycast(transform.position, transform.forward, out hit, 0.6f, trackMask)) {
-		string lp = hit.collider.gameObject.transform.parent.gameObject.name;
-		if (lp != lastPos) {
-			lastPos = hit.collider.gameObject.transform.parent.gameObject.name;
+		string piece = hit.collider.gameObject.transform.parent.gameObject.name;
+		if (piece != lastPos) {
+			lastPos = piece;
 			trackPos++;
 
 			int dif = setupSc.trackCtr - trackPos;
@@ -377,11 +373,11 @@ void Update () {
 	}
 
 	if (Physics.Raycast(transform.position + new Vector3(0, 0.25f, 0), -transform.up, out hit, 0.5f, proxyMask)) {
-		string obj1 = hit.collider.name;
+		string proxyName = hit.collider.name;
 		// Only proxy names shorter than 4 characters are read as the track counter. int.Parse
 		// throws if such a name is not numeric.
-		if (obj1.Length < 4) {
-			trackCounter = int.Parse(obj1);
+		if (proxyName.Length < 4) {
+			trackCounter = int.Parse(proxyName);
 		}
 	}
 
@@ -416,20 +412,18 @@ void Update () {
 				if (laneChange == "left") {
 					arrow.guiTexture.enabled = true;
 					arrow.guiTexture.texture = dirs[0];
-					int resArrow1 = 12;
-					Rect pixelInsetArrow1 = arrow.guiTexture.pixelInset;
-					pixelInsetArrow1.x = resArrow1;
-					arrow.guiTexture.pixelInset = pixelInsetArrow1;
+					Rect arrowInset = arrow.guiTexture.pixelInset;
+					arrowInset.x = 12;
+					arrow.guiTexture.pixelInset = arrowInset;
 				}
 				else if (laneChange == "right") {
 					arrow.guiTexture.enabled = true;
 					arrow.guiTexture.texture = dirs[1];
 					// The right arrow sits 76 px from the right edge, mirroring the 12 px inset of
 					// the left arrow.
-					int resArrow1 = Screen.width - 76;
-					Rect pixelInsetArrow1 = arrow.guiTexture.pixelInset;
-					pixelInsetArrow1.x = resArrow1;
-					arrow.guiTexture.pixelInset = pixelInsetArrow1;
+					Rect arrowInset = arrow.guiTexture.pixelInset;
+					arrowInset.x = Screen.width - 76;
+					arrow.guiTexture.pixelInset = arrowInset;
 				}
 
 				// The turn is taken only when the held key or the swipe matches the side named by
@@ -457,12 +451,12 @@ void Update () {
 			else if (Time.timeScale != 0) Time.timeScale = 1;
 		}
 
-		float dist = 0.5f;
-		if (gameState == "smashMode") dist = 1;
+		float barrierReach = 0.5f;
+		if (gameState == "smashMode") barrierReach = 1;
 
 		// Barriers are sensed from the visible bull, not from this transform. Smash mode looks
 		// twice as far ahead, so it hits barriers before slowing into them.
-		if (Physics.Raycast(bull.transform.position, transform.forward, out hit, dist, barrierMask)) {
+		if (Physics.Raycast(bull.transform.position, transform.forward, out hit, barrierReach, barrierMask)) {
 			if (gameState == "playGame" && !showHat) {
 				// Backing the bull off 0.2 keeps the crash pose from clipping into the barrier.
 				if (hit.distance < 0.2f) { 
@@ -576,15 +570,13 @@ void Update () {
 }
 
 public void doToss () {
-	float lp = 1.75f;
 	tossing = true;
-	float lpp = 1;
-	if (longPress) lpp = lp;
+	float tossSpeed = 1;
+	if (longPress) tossSpeed = 1.75f;
 
-	int tt = 1;
-	Invoke ("noToss", tt);
+	Invoke ("noToss", 1);
 	bull.animation.CrossFade ("bull_toss1");
-	bull.animation ["bull_toss1"].speed = lpp;
+	bull.animation ["bull_toss1"].speed = tossSpeed;
 
 	int rd = UnityEngine.Random.Range(0, 2);
 	audio.PlayOneShot(toss[rd]);
@@ -685,7 +677,6 @@ public void doHat () {
 	if (showHat) return;
 	if (txapela != null) return;
 
-	int r = Random.Range (0, 2);
 	soundFX.audio.PlayOneShot(sounds[4]);
 	flipHat = false;
 	txapela = Instantiate (hat, new Vector3(0,0,0), Quaternion.identity) as GameObject;
@@ -722,8 +713,7 @@ public void loseHat3 () {
 }
 
 public void setPos (GameObject go) {
-	Component[] c = null;
-	c = bull.GetComponentsInChildren(typeof(Transform));
+	Component[] c = bull.GetComponentsInChildren(typeof(Transform));
 	int d = 0;
 	foreach(Transform cc in c) {
 		// The hat is attached to the transform at index boneId among the bull's children, using a
