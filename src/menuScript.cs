@@ -115,7 +115,7 @@ public class menuScript : MonoBehaviour
         
         // Enum name of the system language, e.g. "Spanish"; any language other than Spanish falls
         // back to English texts.
-        lang = System.Convert.ToString(Application.systemLanguage);
+        lang = Application.systemLanguage.ToString();
         faderSc = (faderScript)fader.GetComponent(typeof(faderScript));
         socSC = (highscoreScript)soc.GetComponent(typeof(highscoreScript));
         distance = PlayerPrefs.GetFloat("distance");
@@ -138,8 +138,7 @@ public class menuScript : MonoBehaviour
         // All sizes scale with width against 1024: on a 2048-wide screen scaler is 2 and the
         // 256-pixel logo offset becomes 512.
         scaler = (Screen.width / 1024f);
-        Rect lp = new Rect();
-        lp = logo.guiTexture.pixelInset;
+        Rect lp = logo.guiTexture.pixelInset;
         // Each field change is written back at once because pixelInset is a struct; editing the
         // copy alone changes nothing on screen.
         lp.x = Screen.width / 2 - 256 * scaler;
@@ -252,7 +251,6 @@ public class menuScript : MonoBehaviour
         if (licensed)
             advert.guiTexture.enabled = false;
         leader.guiTexture.enabled = false;
-        int adCtr = PlayerPrefs.GetInt("adCtr");
         leader.guiTexture.enabled = true;
         float n14 = Screen.width - 136 * scaler;
         lp = leader.guiTexture.pixelInset;
@@ -343,26 +341,22 @@ public class menuScript : MonoBehaviour
     public virtual void Update ()
     {
         Vector3 pos = cam.transform.position;
-        float n2 = cam.transform.position.z + 0.5f * Time.deltaTime;
-        pos.z = n2;
+        pos.z += 0.5f * Time.deltaTime;
         cam.transform.position = pos;
         // The camera drifts forward 0.5 units/s and wraps back to 0.02 after passing z 6, looping
         // the background.
         if (cam.transform.position.z > 6)
         {
-            float n3 = 0.02f;
-            Vector3 n4 = cam.transform.position;
-            n4.z = n3;
-            cam.transform.position = n4;
+            pos.z = 0.02f;
+            cam.transform.position = pos;
         }
         if (pressed)
             if (faderSc.blend == 1)
                 Application.LoadLevel("smash");
         // Bob of ±12 pixels at 6 radians/s around logoY; this amplitude is not scaled.
-        float n5 = logoY + Mathf.Sin(Time.time * 6) * 12;
-        Rect n6 = logoText.guiTexture.pixelInset;
-        n6.y = n5;
-        logoText.guiTexture.pixelInset = n6;
+        Rect logoInset = logoText.guiTexture.pixelInset;
+        logoInset.y = logoY + Mathf.Sin(Time.time * 6) * 12;
+        logoText.guiTexture.pixelInset = logoInset;
         
         // Any click while help is open only closes it, and the same click never reaches the
         // buttons.
@@ -383,25 +377,24 @@ public class menuScript : MonoBehaviour
                     Screen.showCursor = true;
                     if (rects[i].Contains(Input.mousePosition) && Input.GetMouseButtonDown(0))
                     {
-                        int n = i;
-                        if (n == 0)
+                        if (i == 0)
                         {
                             fader.SendMessage("fade");
                             pressed = true;
                             Screen.showCursor = true;
                             PlayerPrefs.SetInt("starMode",0);
                         }
-                        else if (n == 1)
+                        else if (i == 1)
                         {
                             gameCam.SendMessage("logIn");
                             gameCam.SendMessage("showHS");
                         }
-                        else if (n == 2)
+                        else if (i == 2)
                         {
                             gameCam.SendMessage("logIn");
                             gameCam.SendMessage("showAch");
                         }
-                        else if (n == 3 || n == 4 || n == 5)
+                        else if (i == 3 || i == 4 || i == 5)
                         {
                             bullCounter += 1;
                             // Wraps back to the first bull after the last type.
@@ -430,13 +423,13 @@ public class menuScript : MonoBehaviour
 
 
                         }
-                        else if (n == 6)
+                        else if (i == 6)
                         {
                             helpBox.guiTexture.enabled = true;
                             helpOpen = true;
                             
                         }
-                        else if (n == 8)
+                        else if (i == 8)
                         {
                             fader.SendMessage("fade");
                             pressed = true;
@@ -469,13 +462,11 @@ public class menuScript : MonoBehaviour
         if (showBest > 2)
             showBest = 0;
         trans = eng;
-        string n = lang;
-        if (n == "English")
+        if (lang == "English")
             trans = eng;
-        else if (n == "Spanish")
+        else if (lang == "Spanish")
             trans = esp;
-        int n2 = showBest;
-        if (n2 == 0)
+        if (showBest == 0)
         {
             // Step 0 shows trans[0] when the total beats a best that is set; with best 0 it always
             // prints the best value.
@@ -484,7 +475,7 @@ public class menuScript : MonoBehaviour
             else
                 statGos[1].guiText.text = trans[1] + best.ToString("F2") + " KM";
         }
-        else if (n2 == 1)
+        else if (showBest == 1)
         {
             // Shows the online top score once one has been loaded, otherwise the last run.
             if (socSC.topScore != string.Empty)
@@ -492,7 +483,7 @@ public class menuScript : MonoBehaviour
             else
                 statGos[1].guiText.text = trans[3] + last.ToString("F2") + " KM";
         }
-        else if (n2 == 2)
+        else if (showBest == 2)
         {
             // eng and esp each need at least 6 entries; trans[4] is never read here.
             statGos[1].guiText.text = trans[5];
