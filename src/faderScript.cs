@@ -25,17 +25,15 @@ public class faderScript : MonoBehaviour
 		// Snap alpha to exactly 0 or 1 when it overshoots the range.
 		if(blend < 0.002f)
 		{
-			int c = 0;
 			Color cl = guiTexture.color;
-			cl.a = c;
+			cl.a = 0;
 			guiTexture.color = cl;
 		}
 		
 		if(blend > 1)
 		{
-			int c1 = 1;
 			Color cl1 = guiTexture.color;
-			cl1.a = c1;
+			cl1.a = 1;
 			guiTexture.color = cl1;
 		}
 	
@@ -43,16 +41,14 @@ public class faderScript : MonoBehaviour
 		// fade takes one second.
 		if(faded && blend > 0)
 		{
-			float f = guiTexture.color.a - fadeSpeed * Time.deltaTime;
 			Color cl2 = guiTexture.color;
-			cl2.a = f;
+			cl2.a -= fadeSpeed * Time.deltaTime;
 			guiTexture.color = cl2;
 		}
 		if(!faded && blend < 1)
 		{
-			float f1 = guiTexture.color.a + fadeSpeed * Time.deltaTime;
 			Color cl3 = guiTexture.color;
-			cl3.a = f1;
+			cl3.a += fadeSpeed * Time.deltaTime;
 			guiTexture.color = cl3;
 		}
 	}
@@ -71,9 +67,8 @@ public class faderScript : MonoBehaviour
 	
 	public void dim()
 	{
-		float dimD = 0.35f;
 		Color cl = guiTexture.color;
-		cl.a = dimD;
+		cl.a = 0.35f;
 		guiTexture.color = cl;	
 		// Starts at 35% alpha and fades out from there.
 		faded = true;

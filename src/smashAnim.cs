@@ -23,21 +23,19 @@ public class smashAnim : MonoBehaviour
         gameObject.guiTexture.enabled= false;
 		// Integer division: screens under 768 high give 0, so the extra 200 pixel drop only
 		// applies from 768 up.
-		var iTotalPix = UnityEngine.Screen.height / 768;
-		var instGuid = -(UnityEngine.Screen.height / 2) -200*iTotalPix;
-		var ario = gameObject.guiTexture.pixelInset;
-		ario.y = instGuid;
-		gameObject.guiTexture.pixelInset = ario;
+		var heightScale = UnityEngine.Screen.height / 768;
+		var inset = gameObject.guiTexture.pixelInset;
+		inset.y = -(UnityEngine.Screen.height / 2) -200*heightScale;
+		gameObject.guiTexture.pixelInset = inset;
 	}
 	
 	public void Update ()
     {
 	    if (animating)
         {
-			var str = (gameObject.guiTexture.pixelInset.x - speed *Time.deltaTime);
-			var reg = gameObject.guiTexture.pixelInset;
-			reg.x = str;
-			gameObject.guiTexture.pixelInset = reg;
+			var inset = gameObject.guiTexture.pixelInset;
+			inset.x -= speed *Time.deltaTime;
+			gameObject.guiTexture.pixelInset = inset;
 
             // The texture slides left until fully past the left edge, then hides.
             if (gameObject.guiTexture.pixelInset.x <-512) 
@@ -57,9 +55,8 @@ public class smashAnim : MonoBehaviour
 
         animating = true;
         gameObject.guiTexture.enabled= true;
-		var dub = max;
-		var ref1 = gameObject.guiTexture.pixelInset;
-		ref1.x = dub;
-		gameObject.guiTexture.pixelInset = ref1;
+		var inset = gameObject.guiTexture.pixelInset;
+		inset.x = max;
+		gameObject.guiTexture.pixelInset = inset;
     }
 }

@@ -15,8 +15,7 @@ public class startUpScript : MonoBehaviour
 
     void Awake()
     {
-        float instGuid = PlayerPrefs.GetFloat("best");
-        if (instGuid == 0)
+        if (PlayerPrefs.GetFloat("best") == 0)
         {
             PlayerPrefs.SetFloat("distance", 0);
             PlayerPrefs.SetFloat("best", 0);
