@@ -31,7 +31,7 @@ public class ambuScript : MonoBehaviour
 		// every other check.
 		if(ambuStop)
 		{
-			transform.parent.transform.Translate(0, 0,  1 * Time.deltaTime);
+			transform.parent.Translate(0, 0,  1 * Time.deltaTime);
 			return;
 		}
 		RaycastHit hit;
@@ -41,18 +41,18 @@ public class ambuScript : MonoBehaviour
 			// A struck ambulance is flung at twice the bull's speed, rising at half that rate
 			// while tumbling about two axes.
 			float bullSpeed = playerSc.bullSpeed * 2;
-			transform.parent.transform.Translate(0, bullSpeed * 0.5f * Time.deltaTime, bullSpeed * Time.deltaTime);
+			transform.parent.Translate(0, bullSpeed * 0.5f * Time.deltaTime, bullSpeed * Time.deltaTime);
 			transform.RotateAround (transform.position, transform.up, Time.deltaTime * 240);
 			transform.RotateAround (transform.position, transform.right, Time.deltaTime * 160);		
 		}else
 		{
 			// Oncoming traffic moves toward the bull at 4 units per second along its own negative
 			// z.
-			transform.gameObject.transform.Translate(0,0,-4* Time.deltaTime);
+			transform.Translate(0,0,-4* Time.deltaTime);
 			// No ground under the ambulance within 1 unit means it has left the track, so it
 			// destroys itself.
 			if(!Physics.Raycast(transform.position + new Vector3(0, 0.5f, 0), -transform.up,1, proxyMask.value))
-				Destroy(transform.gameObject);
+				Destroy(gameObject);
 			
 			if(Physics.Raycast(transform.position + new Vector3(0, 0.1f, 0), -transform.forward, out hit, 2, barrierMask.value)) 
 				hit.collider.gameObject.SendMessage("doHit"  , transform.gameObject);
@@ -89,5 +89,5 @@ public class ambuScript : MonoBehaviour
 		this.guiScript.addPerc();
 		this.guiScript.addPerc();		
 	}
-	public void removeAmb(){Destroy(transform.gameObject);}
+	public void removeAmb(){Destroy(gameObject);}
 }

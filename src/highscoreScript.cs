@@ -50,11 +50,11 @@ public class highscoreScript : MonoBehaviour {
 	
 	void  postScore ( float sc  ){
 		Debug.Log("Reporting score " + sc + " on leaderboard");
-		Action<bool> onPress = delegate(bool success) {
+		Action<bool> onReported = delegate(bool success) {
 				Debug.Log ((!success) ? "Failed to report score" : "Reported score successfully");
 		};
 		// The float score is truncated toward zero, not rounded, before reporting.
-		Social.ReportScore((long)sc , hs, onPress);
+		Social.ReportScore((long)sc , hs, onReported);
 	}
 	
 	void  unlockAch ( string ach  ){
@@ -65,11 +65,11 @@ public class highscoreScript : MonoBehaviour {
 			print ("Achievement " + ach + " already completed");
 			
 		}else{
-			Action<bool> onPress = delegate(bool success) {
+			Action<bool> onReported = delegate(bool success) {
 				Debug.Log ((!success) ? "Failed to report Achievement" : "Reported Achievement successfully");
 			};
 			// Progress of 100 marks the achievement as fully complete.
-			Social.ReportProgress(ach, 100, onPress);
+			Social.ReportProgress(ach, 100, onReported);
 			
 		}
 		

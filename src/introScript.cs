@@ -55,8 +55,7 @@ public class introScript : MonoBehaviour {
 		bull.transform.Rotate(0,90,0);
 		bull.audio.Stop();
 		
-		GameObject[] starlist = null;
-		starlist = new GameObject[4];
+		GameObject[] starlist = new GameObject[4];
 		// The clappers start half a unit past the shadow along z, and each one's offset is taken
 		// away from its own z.
 		Vector3 p = shadow.transform.position;

@@ -20,15 +20,15 @@ public class siteLock : MonoBehaviour
         // parts the index throws.
         if (_url == string.Empty) return string.Empty;
 
-        String[] urlPart = _url.Split("/" [0]);
-        String[] domainPart = urlPart[2].Split(("." [0]));
+        String[] urlPart = _url.Split('/');
+        String[] domainPart = urlPart[2].Split('.');
 
         String res = null;
 
         // Keeps only the last two labels of a longer host, so a.b.c becomes b.c.
         if (domainPart.Length > 2)
         {
-            res = domainPart[domainPart.Length - 2] + ("."  ) + domainPart[domainPart.Length - 1];
+            res = domainPart[domainPart.Length - 2] + "." + domainPart[domainPart.Length - 1];
         }
         else
         {
@@ -42,7 +42,7 @@ public class siteLock : MonoBehaviour
     {
         if (_url == string.Empty) return string.Empty;
 
-        String[] urlPart = _url.Split("/" [0]);
+        String[] urlPart = _url.Split('/');
         return urlPart[2];
     }
 }
